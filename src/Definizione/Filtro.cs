@@ -1,0 +1,8 @@
+namespace QuaveVan
+{
+    public interface IFilter
+    {
+        // Returns the filter name
+        string GetNome();
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+namespace QuaveVan
+{
+    public class Aggiornamento
+    {
+        public String Link { get; set; }
+    }
+}

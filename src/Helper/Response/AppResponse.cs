@@ -1,0 +1,4 @@
+namespace QuaveVan
+{
+    public enum ResponseCode { OK, KO, REFERENCE_ERROR}
+}

@@ -1,0 +1,9 @@
+namespace QuaveVan
+{
+    public class Mobile
+    {
+        public Mobile()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace QuaveVan
+{
+    public class ConfigClienteData : ConfigurazioneBase<ConfigCliente, ConfigClienteData>
+    {
+        private ConfigClienteData()
+        {
+        }
+
+        protected override string GetResourceName()
+        {
+            return "ConfigCliente.json";
+        }
+	}
+}

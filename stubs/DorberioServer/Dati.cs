@@ -19,6 +19,21 @@ namespace DorberioServer
         public List<Cliente> Clienti { get; set; }
         public List<EsercenteServer> Esercenti { get; set; }
         public List<Movimento> Movimenti { get; set; }
+        public List<EsercenteCategoria> EsercenteCategorie { get; set; }
+        public List<CategoriaServer> ArticoloCategorie { get; set; }
+        public List<Articolo> Articoli { get; set; }
+        public List<Nazione> Nazioni { get; set; }
+        public List<Regione> Regioni { get; set; }
+        public List<Provincia> Province { get; set; }
+        public List<Comune> Comuni { get; set; }
+        public List<Genere> Generi { get; set; }
+        public List<RecapitoTipo> RecapitoTipi { get; set; }
+        public List<ContenutoWebCategoria> ContenutoWebCategorie { get; set; }
+        public List<ContenutoWeb> ContenutiWeb { get; set; }
+        public List<Album> Album { get; set; }
+        public List<Preferenza> ArticoliPreferiti { get; set; } = new List<Preferenza>();
+        public List<Preferenza> EsercentiPreferiti { get; set; } = new List<Preferenza>();
+        public List<Recensione> Recensioni { get; set; } = new List<Recensione>();
 
         public List<Mail> Posta = new List<Mail>();
         public List<Dispositivo> Dispositivi = new List<Dispositivo>();
@@ -43,6 +58,14 @@ namespace DorberioServer
             Console.WriteLine("[posta] a " + destinatario + ": " + oggetto + Environment.NewLine + testo);
         }
 
+        /// <summary>
+        /// Una copia da dare all'app, che la richiesta puo' completare senza toccare i dati
+        /// </summary>
+        public static T Copia<T>(object riga)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(riga, Programma.IMPOSTAZIONI), Programma.IMPOSTAZIONI);
+        }
+
         public Cliente Cliente(int idCliente)
         {
             return Clienti.FirstOrDefault(c => c.IdRef == idCliente);
@@ -53,7 +76,7 @@ namespace DorberioServer
         /// </summary>
         public Cliente Pubblico(Cliente cliente)
         {
-            var copia = JsonConvert.DeserializeObject<Cliente>(JsonConvert.SerializeObject(cliente, Programma.IMPOSTAZIONI), Programma.IMPOSTAZIONI);
+            var copia = Copia<Cliente>(cliente);
             copia.Password = null;
             copia.IsEsercente = Esercenti.Any(e => e.IdCliente == cliente.IdRef);
             return copia;
@@ -97,6 +120,46 @@ namespace DorberioServer
         /// Orari di apertura settimanali per le prenotazioni
         /// </summary>
         public List<Orario> Orari { get; set; }
+    }
+
+    /// <summary>
+    /// Una categoria di prodotti con i dati propri del backend
+    /// </summary>
+    public class CategoriaServer : ArticoloCategoria
+    {
+        public int? IdCategoria { get; set; }
+        public int? IdEsercente { get; set; }
+        public bool SchedaProdotto { get; set; }
+    }
+
+    public class Album
+    {
+        public int Id { get; set; }
+        public int IdCategoria { get; set; }
+        public string Titolo { get; set; }
+        public List<SPImage> Immagini { get; set; }
+    }
+
+    /// <summary>
+    /// Un prodotto o un esercente tra i preferiti di un cliente
+    /// </summary>
+    public class Preferenza
+    {
+        public int IdCliente { get; set; }
+        public int Id { get; set; }
+    }
+
+    /// <summary>
+    /// La recensione di una riga di un ordine
+    /// </summary>
+    public class Recensione
+    {
+        public int IdVenditaProdotto { get; set; }
+        public int IdArticolo { get; set; }
+        public int IdCliente { get; set; }
+        public float Voto { get; set; }
+        public string Commento { get; set; }
+        public DateTime Data { get; set; }
     }
 
     public class Orario

@@ -43,6 +43,7 @@ namespace DorberioServer
 
             var tasks = new Dictionary<string, Func<Richiesta, object>>();
             Account.Registra(tasks);
+            Catalogo.Registra(tasks);
 
             app.MapMethods("/index.php", new[] { "GET", "POST" }, async (HttpContext contesto) =>
             {
@@ -52,12 +53,12 @@ namespace DorberioServer
                 {
                     return Results.NotFound();
                 }
-                object risposta;
+                string risposta;
                 lock (dati)
                 {
-                    risposta = task(richiesta);
+                    risposta = JsonConvert.SerializeObject(task(richiesta), IMPOSTAZIONI);
                 }
-                return Results.Content(JsonConvert.SerializeObject(risposta, IMPOSTAZIONI), "application/json");
+                return Results.Content(risposta, "application/json");
             });
             return app;
         }

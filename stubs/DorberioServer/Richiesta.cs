@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
+using QuaveVan;
 
 namespace DorberioServer
 {
@@ -65,6 +66,68 @@ namespace DorberioServer
         public T Json<T>(string nome)
         {
             return string.IsNullOrWhiteSpace(this[nome]) ? default(T) : JsonConvert.DeserializeObject<T>(this[nome], Programma.IMPOSTAZIONI);
+        }
+
+        public IEnumerable<T> Pagina<T>(IEnumerable<T> righe)
+        {
+            int count = Intero("Count");
+            return count > 0 ? righe.Skip(Intero("Page") * count).Take(count) : righe;
+        }
+
+        /// <summary>
+        /// Search: cercato senza distinguere maiuscole in uno dei testi
+        /// </summary>
+        public bool Cerca(params string[] testi)
+        {
+            return this["Search"] == "" || testi.Any(t => t != null && t.Contains(this["Search"], StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Order: campo-ASC|DESC, 0 nome, 1 data, 2 prezzo, 3 distanza dalla posizione lat,lng scritta dopo
+        /// </summary>
+        public IEnumerable<T> Ordina<T>(IEnumerable<T> righe, Func<T, string> nome, Func<T, DateTime?> data, Func<T, decimal?> prezzo = null, Func<T, double?> distanza = null)
+        {
+            var parti = this["Order"].Split('-', 3);
+            Func<T, object> chiave = parti[0] == "0" ? x => nome(x) : parti[0] == "1" ? x => data(x) : parti[0] == "2" && prezzo != null ? x => prezzo(x) : parti[0] == "3" && distanza != null ? x => distanza(x) : (Func<T, object>)null;
+            if (chiave == null)
+            {
+                return righe;
+            }
+            return parti.Length > 1 && parti[1] == Ordine.DESC ? righe.OrderByDescending(chiave) : righe.OrderBy(chiave);
+        }
+
+        /// <summary>
+        /// Distanza in km dalla posizione scritta nell'ordine per distanza (3-ASC-lat,lng)
+        /// </summary>
+        public double? Distanza(decimal? lat, decimal? lng)
+        {
+            var parti = this["Order"].Split('-', 3);
+            if (parti[0] != "3" || parti.Length < 3 || lat == null || lng == null)
+            {
+                return null;
+            }
+            var posizione = parti[2].Split(',').Select(s => double.Parse(s, CultureInfo.InvariantCulture) * Math.PI / 180).ToArray();
+            double la = (double)lat.Value * Math.PI / 180, lo = (double)lng.Value * Math.PI / 180;
+            double h = Math.Pow(Math.Sin((la - posizione[0]) / 2), 2) + Math.Cos(la) * Math.Cos(posizione[0]) * Math.Pow(Math.Sin((lo - posizione[1]) / 2), 2);
+            return 2 * 6371 * Math.Asin(Math.Sqrt(h));
+        }
+
+        /// <summary>
+        /// Con l'header CodiceEsercente si vede solo quell'esercente, con i suoi prodotti e categorie
+        /// </summary>
+        public IEnumerable<EsercenteServer> Esercenti
+        {
+            get { return Dati.Esercenti.Where(e => CodiceEsercente == "" || e.Codice == CodiceEsercente); }
+        }
+
+        public IEnumerable<Articolo> Articoli
+        {
+            get { return Dati.Articoli.Where(a => Esercenti.Any(e => e.IdRef == a.IdEsercente)); }
+        }
+
+        public IEnumerable<CategoriaServer> Categorie
+        {
+            get { return Dati.ArticoloCategorie.Where(c => c.IdEsercente == null || Esercenti.Any(e => e.IdRef == c.IdEsercente)); }
         }
 
         /// <summary>

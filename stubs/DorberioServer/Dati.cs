@@ -19,6 +19,10 @@ namespace DorberioServer
         public List<Cliente> Clienti { get; set; }
         public List<EsercenteServer> Esercenti { get; set; }
         public List<Movimento> Movimenti { get; set; }
+        public List<OperazioneServer> Operazioni { get; set; }
+        public List<VenditaWeb> Vendite { get; set; }
+        public List<Promozione> Promozioni { get; set; }
+        public List<UtilizzoPromozione> UtilizziPromozioni { get; set; }
         public List<EsercenteCategoria> EsercenteCategorie { get; set; }
         public List<CategoriaServer> ArticoloCategorie { get; set; }
         public List<Articolo> Articoli { get; set; }
@@ -200,6 +204,21 @@ namespace DorberioServer
         public int? IdEsercente { get; set; }
         public decimal Importo { get; set; }
         public bool Contabile { get; set; }
+        public DateTime Data { get; set; }
+    }
+
+    /// <summary>
+    /// Un acquisto presso un esercente, con il cliente che l'ha fatto
+    /// </summary>
+    public class OperazioneServer : OperazioneAcquisto
+    {
+        public int IdCliente { get; set; }
+    }
+
+    public class UtilizzoPromozione
+    {
+        public int IdPromozione { get; set; }
+        public int IdCliente { get; set; }
         public DateTime Data { get; set; }
     }
 

@@ -3,7 +3,8 @@
 // `option` and `task`. Its data lives in memory, seeded at start from dati.json beside it, and
 // every answer is computed from that data and from what the client sent, with the library's own
 // model classes. Mails go to an outbox printed on the console (stand-in for the mail server),
-// devices to a list (stand-in for the push service).
+// devices to a list (stand-in for the push service), and no payment is ever taken (stand-in for
+// the payment service): orders stay unpaid.
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Builder;
@@ -44,6 +45,7 @@ namespace DorberioServer
             var tasks = new Dictionary<string, Func<Richiesta, object>>();
             Account.Registra(tasks);
             Catalogo.Registra(tasks);
+            Vendite.Registra(tasks);
 
             app.MapMethods("/index.php", new[] { "GET", "POST" }, async (HttpContext contesto) =>
             {

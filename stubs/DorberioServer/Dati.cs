@@ -23,6 +23,12 @@ namespace DorberioServer
         public List<VenditaWeb> Vendite { get; set; }
         public List<Promozione> Promozioni { get; set; }
         public List<UtilizzoPromozione> UtilizziPromozioni { get; set; }
+        public int OreLimiteRichiestaAnnullamento { get; set; }
+        public List<PrenotazioneServer> Prenotazioni { get; set; }
+        public List<PrenotazioneTipo> PrenotazioneTipi { get; set; }
+        public List<ModalitaPagamentoPrenotazioni> ModalitaPagamento { get; set; }
+        public List<LocationTipoServer> LocationTipi { get; set; }
+        public List<LocationServer> Locations { get; set; }
         public List<EsercenteCategoria> EsercenteCategorie { get; set; }
         public List<CategoriaServer> ArticoloCategorie { get; set; }
         public List<Articolo> Articoli { get; set; }
@@ -134,6 +140,27 @@ namespace DorberioServer
         public int? IdCategoria { get; set; }
         public int? IdEsercente { get; set; }
         public bool SchedaProdotto { get; set; }
+    }
+
+    /// <summary>
+    /// Una prenotazione, con la location quando e' un turno del planner o di un corso
+    /// </summary>
+    public class PrenotazioneServer : PrenotazioneWeb
+    {
+        public int? IdLocation { get; set; }
+    }
+
+    public class LocationTipoServer : LocationTipo
+    {
+        public bool Corso { get; set; }
+    }
+
+    /// <summary>
+    /// Una location con i suoi turni settimanali
+    /// </summary>
+    public class LocationServer : Location
+    {
+        public List<Orario> Turni { get; set; }
     }
 
     public class Album

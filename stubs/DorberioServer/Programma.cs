@@ -46,6 +46,7 @@ namespace DorberioServer
             Account.Registra(tasks);
             Catalogo.Registra(tasks);
             Vendite.Registra(tasks);
+            Prenotazioni.Registra(tasks);
 
             app.MapMethods("/index.php", new[] { "GET", "POST" }, async (HttpContext contesto) =>
             {

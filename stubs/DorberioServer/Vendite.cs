@@ -14,7 +14,7 @@ namespace DorberioServer
         public static void Registra(Dictionary<string, Func<Richiesta, object>> tasks)
         {
             tasks[Programma.Mobile(Costanti.GET_SALDO_CLIENTE_MOBILE_TASK)] = r => r.Dati.Saldo(r.Intero("IdUtente"));
-            tasks[Programma.Mobile(Costanti.INIT_VENDITA_WEB_MOBILE_TASK)] = InitVendita;
+            tasks[Programma.Mobile(Costanti.INIT_VENDITA_WEB_MOBILE_TASK)] = r => Preventivo(r, Righe(r, r.Json<List<Acquisto>>("Carrello").Select(a => Tuple.Create(a.IdRef, a.Num))));
             tasks[Programma.Mobile(Costanti.CHECKOUT_VENDITA_WEB_MOBILE_TASK)] = CheckOut;
             tasks[Programma.Mobile(Costanti.GET_VENDITE_MOBILE_TASK)] = r => r.Dati.Vendite.Where(v => v.IdCliente == r.Intero("IdUtente")).OrderByDescending(v => v.DataCreazione).ToList();
             tasks[Programma.Mobile(Costanti.GET_VENDITA_MOBILE_TASK)] = r => r.Dati.Vendite.FirstOrDefault(v => v.IdRef == r.Intero("IdVendita") && v.IdCliente == r.Intero("IdUtente"));
@@ -51,29 +51,40 @@ namespace DorberioServer
             public decimal TotaleOrdine { get { return Totale + Spedizione; } }
         }
 
-        public static Conto Prezza(Richiesta r, IEnumerable<Articolo> carrello, Func<Articolo, int> numero)
+        public class Riga
+        {
+            public Articolo Articolo;
+            public int Num;
+        }
+
+        /// <summary>
+        /// Le righe di un carrello (id prodotto, numero) con i prodotti registrati, uno per riga
+        /// </summary>
+        public static List<Riga> Righe(Richiesta r, IEnumerable<Tuple<int, int>> carrello)
+        {
+            return carrello.GroupBy(x => x.Item1).Select(g => new Riga { Articolo = r.Dati.Articoli.FirstOrDefault(a => a.IdRef == g.Key), Num = g.Sum(x => x.Item2) }).ToList();
+        }
+
+        public static Conto Prezza(Richiesta r, List<Riga> righe)
         {
             var conto = new Conto();
-            foreach (var parte in carrello.GroupBy(a => a.IdEsercente))
+            foreach (var parte in righe.Where(x => x.Articolo != null).GroupBy(x => x.Articolo.IdEsercente))
             {
                 var esercente = r.Dati.Esercenti.First(e => e.IdRef == parte.Key);
-                decimal importo = parte.Sum(a => (a.PrezzoOffertaIvato ?? a.PrezzoIvato ?? 0) * numero(a));
+                decimal importo = parte.Sum(x => (x.Articolo.PrezzoOffertaIvato ?? x.Articolo.PrezzoIvato ?? 0) * x.Num);
                 conto.Totale += importo;
-                conto.Spedizione += parte.Sum(a => (a.CostoSpedizione ?? 0) * numero(a));
+                conto.Spedizione += parte.Sum(x => (x.Articolo.CostoSpedizione ?? 0) * x.Num);
                 conto.CashBack.Add(new CashBackEsercente { IdEsercente = esercente.IdRef, NomeEsercente = esercente.NomeNegozio, CashBack = Math.Round(importo * esercente.prendiBonus() / 100, 2) });
             }
             return conto;
         }
 
-        public static Articolo Registrato(Richiesta r, Articolo articolo)
+        /// <summary>
+        /// Il conto di un carrello con quanto il cliente puo' usare dei suoi saldi
+        /// </summary>
+        public static OdineVenditaWeb Preventivo(Richiesta r, List<Riga> righe)
         {
-            return r.Dati.Articoli.FirstOrDefault(a => a.IdRef == articolo.IdRef);
-        }
-
-        private static object InitVendita(Richiesta r)
-        {
-            var carrello = r.Json<List<Acquisto>>("Carrello");
-            var conto = Prezza(r, carrello.Select(a => Registrato(r, a)), a => carrello.Where(c => c.IdRef == a.IdRef).Sum(c => c.Num));
+            var conto = Prezza(r, righe);
             var saldo = r.Dati.Saldo(r.Intero("IdUtente"));
             return new OdineVenditaWeb
             {
@@ -91,7 +102,7 @@ namespace DorberioServer
         {
             var ordine = r.Json<VenditaWebOrdine>("Ordine");
             var vendita = ordine.Vendita ?? new VenditaWeb();
-            var righe = ordine.Carrello.GroupBy(a => a.IdRef).Select(g => new { Articolo = Registrato(r, g.First()), Num = g.Sum(a => a.Num) }).ToList();
+            var righe = Righe(r, ordine.Carrello.Select(a => Tuple.Create(a.IdRef, a.Num)));
             foreach (var riga in righe)
             {
                 if (riga.Articolo == null || !riga.Articolo.Acquistabile)
@@ -103,7 +114,7 @@ namespace DorberioServer
                     return new ResponseOrdine { Result = false, Error = "Disponibilità insufficiente: " + riga.Articolo.Nome };
                 }
             }
-            var conto = Prezza(r, righe.Select(x => x.Articolo), a => righe.First(x => x.Articolo == a).Num);
+            var conto = Prezza(r, righe);
             var saldo = r.Dati.Saldo(ordine.IdUtente);
             if (vendita.WalletUtilizzati > saldo.SaldoWallet || vendita.MonetaComplementareUtilizzata > saldo.SaldoMonetaComplementare
                 || vendita.WalletUtilizzati + vendita.MonetaComplementareUtilizzata > conto.TotaleOrdine)
@@ -155,7 +166,7 @@ namespace DorberioServer
             return new ResponseOrdine { Result = true, IdOrdine = vendita.IdRef, TotaleDaPagare = daPagare, DaPagare = daPagare > 0 };
         }
 
-        private static void Muovi(Dati dati, int idCliente, string tipo, int? idEsercente, decimal importo, bool contabile)
+        public static void Muovi(Dati dati, int idCliente, string tipo, int? idEsercente, decimal importo, bool contabile)
         {
             if (importo != 0)
             {

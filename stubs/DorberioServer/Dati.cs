@@ -38,6 +38,7 @@ namespace DorberioServer
         public List<Comune> Comuni { get; set; }
         public List<Genere> Generi { get; set; }
         public List<RecapitoTipo> RecapitoTipi { get; set; }
+        public List<Recapito> Recapiti { get; set; }
         public List<ContenutoWebCategoria> ContenutoWebCategorie { get; set; }
         public List<ContenutoWeb> ContenutiWeb { get; set; }
         public List<Album> Album { get; set; }

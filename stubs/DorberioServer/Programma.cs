@@ -47,6 +47,7 @@ namespace DorberioServer
             Catalogo.Registra(tasks);
             Vendite.Registra(tasks);
             Prenotazioni.Registra(tasks);
+            Preferiti.Registra(tasks);
 
             app.MapMethods("/index.php", new[] { "GET", "POST" }, async (HttpContext contesto) =>
             {

@@ -48,6 +48,7 @@ namespace DorberioServer
             Vendite.Registra(tasks);
             Prenotazioni.Registra(tasks);
             Preferiti.Registra(tasks);
+            tasks[Costanti.GetSync()] = Sincronizzazione.Esegui;
 
             app.MapMethods("/index.php", new[] { "GET", "POST" }, async (HttpContext contesto) =>
             {

@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): accounts, devices, versions.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,7 +44,7 @@ namespace DorberioServer
             var tipo = (AccessType)r.Intero("Type");
             if (tipo == AccessType.Normal)
             {
-                var cliente = r.Dati.Clienti.FirstOrDefault(c => c.Username == r["Username"] && c.Password == r["Password"]);
+                var cliente = r.Dati.Accedi(r["Username"], r["Password"]);
                 if (cliente == null)
                 {
                     return new ResponseLogin { Result = false, Code = 1, Error = "Username o password non validi" };

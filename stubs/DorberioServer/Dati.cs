@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): its in-memory data, loaded from dati.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +76,11 @@ namespace DorberioServer
         public static T Copia<T>(object riga)
         {
             return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(riga, Programma.IMPOSTAZIONI), Programma.IMPOSTAZIONI);
+        }
+
+        public Cliente Accedi(string username, string password)
+        {
+            return Clienti.FirstOrDefault(c => c.Username == username && c.Password == password);
         }
 
         public Cliente Cliente(int idCliente)

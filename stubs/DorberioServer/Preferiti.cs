@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): favourites, reviews, addresses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): the fields of a request and the rules they share.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): the generic data call.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +55,7 @@ namespace DorberioServer
             if (task == Costanti.LOGIN)
             {
                 var credenziali = JObject.Parse(r[modello]);
-                var cliente = r.Dati.Clienti.FirstOrDefault(c => c.Username == (string)credenziali["Username"] && c.Password == (string)credenziali["Password"]);
+                var cliente = r.Dati.Accedi((string)credenziali["Username"], (string)credenziali["Password"]);
                 return cliente == null ? (object)new { Code = 10 } : new { Code = 0, Data = new[] { new { cliente.IdRef, Data = r.Dati.Pubblico(cliente) } } };
             }
             if (task == Costanti.UPDATES_TASK)

@@ -1,3 +1,4 @@
+// Part of the stand-in for the network's backend (see Programma.cs): sales, wallet, promotions; it also stands in for the payment service.
 using System;
 using System.Collections.Generic;
 using System.Linq;

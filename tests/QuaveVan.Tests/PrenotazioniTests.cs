@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
+using DorberioServer;
 using Xunit;
 
 namespace QuaveVan.Tests
@@ -14,7 +14,7 @@ namespace QuaveVan.Tests
 
         private static async Task<Prenotazione> DaPrenotare(int idArticolo, int num)
         {
-            var prenotazione = JsonConvert.DeserializeObject<Prenotazione>(JsonConvert.SerializeObject(await DorberioService.GetArticolo(idArticolo)));
+            var prenotazione = Dati.Copia<Prenotazione>(await DorberioService.GetArticolo(idArticolo));
             prenotazione.Num = num;
             return prenotazione;
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DorberioServer;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace QuaveVan.Tests
@@ -12,7 +11,7 @@ namespace QuaveVan.Tests
     {
         private static async Task<Acquisto> NelCarrello(int idArticolo, int num)
         {
-            var acquisto = JsonConvert.DeserializeObject<Acquisto>(JsonConvert.SerializeObject(await DorberioService.GetArticolo(idArticolo)));
+            var acquisto = Dati.Copia<Acquisto>(await DorberioService.GetArticolo(idArticolo));
             acquisto.Num = num;
             return acquisto;
         }

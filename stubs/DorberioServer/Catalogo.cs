@@ -68,7 +68,10 @@ namespace DorberioServer
             return r.Pagina(categorie.Where(c => r.Cerca(c.Nome))).Select(Dati.Copia<ArticoloCategoria>).ToList();
         }
 
-        private static decimal? Prezzo(Articolo a)
+        /// <summary>
+        /// Il prezzo a cui il prodotto si vende: l'offerta se c'e'
+        /// </summary>
+        public static decimal? Prezzo(Articolo a)
         {
             return a.PrezzoOffertaIvato ?? a.PrezzoIvato;
         }

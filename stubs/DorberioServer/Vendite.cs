@@ -72,7 +72,7 @@ namespace DorberioServer
             foreach (var parte in righe.Where(x => x.Articolo != null).GroupBy(x => x.Articolo.IdEsercente))
             {
                 var esercente = r.Dati.Esercenti.First(e => e.IdRef == parte.Key);
-                decimal importo = parte.Sum(x => (x.Articolo.PrezzoOffertaIvato ?? x.Articolo.PrezzoIvato ?? 0) * x.Num);
+                decimal importo = parte.Sum(x => (Catalogo.Prezzo(x.Articolo) ?? 0) * x.Num);
                 conto.Totale += importo;
                 conto.Spedizione += parte.Sum(x => (x.Articolo.CostoSpedizione ?? 0) * x.Num);
                 conto.CashBack.Add(new CashBackEsercente { IdEsercente = esercente.IdRef, NomeEsercente = esercente.NomeNegozio, CashBack = Math.Round(importo * esercente.prendiBonus() / 100, 2) });
@@ -144,7 +144,7 @@ namespace DorberioServer
                 Nome = x.Articolo.Nome,
                 Quantita = x.Num,
                 Prezzo = x.Articolo.PrezzoIvato ?? 0,
-                PrezzoOfferta = x.Articolo.PrezzoOffertaIvato ?? x.Articolo.PrezzoIvato ?? 0,
+                PrezzoOfferta = Catalogo.Prezzo(x.Articolo) ?? 0,
                 CostoSpedizione = x.Articolo.CostoSpedizione ?? 0,
                 IdEsercente = x.Articolo.IdEsercente,
                 IdCliente = vendita.IdCliente,

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 using QuaveVan;
 
 namespace DorberioServer
@@ -81,7 +80,7 @@ namespace DorberioServer
                 return new MobileUserResult { result = false, error = "Email e password sono obbligatorie" };
             }
             string username = !string.IsNullOrWhiteSpace(utente.Username) ? utente.Username : utente.Email;
-            if (r.Dati.Clienti.Any(c => c.Username == username || c.Email == utente.Email))
+            if (r.Dati.Registrato(username, utente.Email))
             {
                 return new MobileUserResult { result = false, error = "Username o email già registrati" };
             }
@@ -100,11 +99,7 @@ namespace DorberioServer
             {
                 return new MobileUserResult { result = false, error = "Utente sconosciuto" };
             }
-            if (string.IsNullOrEmpty((string)campi["Password"]))
-            {
-                campi.Remove("Password");
-            }
-            JsonConvert.PopulateObject(campi.ToString(), cliente, Programma.IMPOSTAZIONI);
+            Dati.Modifica(cliente, campi);
             return new MobileUserResult { result = true, userId = cliente.IdRef, username = cliente.Username, User = r.Dati.Pubblico(cliente) };
         }
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using QuaveVan;
 
 namespace DorberioServer
@@ -81,6 +82,27 @@ namespace DorberioServer
         public Cliente Accedi(string username, string password)
         {
             return Clienti.FirstOrDefault(c => c.Username == username && c.Password == password);
+        }
+
+        /// <summary>
+        /// Username o email gia' di un cliente: la registrazione va rifiutata
+        /// </summary>
+        public bool Registrato(string username, string email)
+        {
+            return Clienti.Any(c => c.Username == username || (!string.IsNullOrEmpty(email) && c.Email == email));
+        }
+
+        /// <summary>
+        /// I campi mandati sostituiscono quelli della riga; la password solo quando non e' vuota
+        /// </summary>
+        public static void Modifica(object riga, JObject campi)
+        {
+            if (string.IsNullOrEmpty((string)campi["Password"]))
+            {
+                campi.Remove("Password");
+            }
+            campi.Remove("IdRef");
+            JsonConvert.PopulateObject(campi.ToString(), riga, Programma.IMPOSTAZIONI);
         }
 
         public Cliente Cliente(int idCliente)

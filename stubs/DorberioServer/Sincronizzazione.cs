@@ -95,13 +95,9 @@ namespace DorberioServer
             {
                 return new { IdRef = idRef, ErrorType = 1, UserMessage = "Tabella in sola lettura" };
             }
-            if (modello == Costanti.CLIENTE && idRef == 0 && dati.Clienti.Any(c => c.Username == (string)campi["Username"] || (c.Email != null && c.Email == (string)campi["Email"])))
+            if (modello == Costanti.CLIENTE && idRef == 0 && dati.Registrato((string)campi["Username"], (string)campi["Email"]))
             {
                 return new { IdRef = idRef, ErrorType = 1, UserMessage = "Username o email già registrati" };
-            }
-            if (string.IsNullOrEmpty((string)campi["Password"]))
-            {
-                campi.Remove("Password");
             }
             var riga = lista.Cast<Base>().FirstOrDefault(x => idRef != 0 && x.IdRef == idRef);
             if (riga == null && idRef != 0)
@@ -110,15 +106,11 @@ namespace DorberioServer
             }
             if (riga == null)
             {
-                riga = (Base)campi.ToObject(lista.GetType().GetGenericArguments()[0], SERIALIZZATORE);
-                riga.IdRef = lista.Cast<Base>().Select(x => x.IdRef).DefaultIfEmpty(0).Max() + 1;
+                riga = (Base)Activator.CreateInstance(lista.GetType().GetGenericArguments()[0]);
+                riga.IdRef = Dati.NuovoId(lista.Cast<Base>(), x => x.IdRef);
                 lista.Add(riga);
             }
-            else
-            {
-                campi.Remove("IdRef");
-                SERIALIZZATORE.Populate(campi.CreateReader(), riga);
-            }
+            Dati.Modifica(riga, campi);
             return new { riga.IdRef, ErrorType = 0 };
         }
 

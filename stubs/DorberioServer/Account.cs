@@ -99,6 +99,10 @@ namespace DorberioServer
             {
                 return new MobileUserResult { result = false, error = "Utente sconosciuto" };
             }
+            if (r.Dati.Registrato((string)campi["Username"], (string)campi["Email"], cliente.IdRef))
+            {
+                return new MobileUserResult { result = false, error = "Username o email già registrati" };
+            }
             Dati.Modifica(cliente, campi);
             return new MobileUserResult { result = true, userId = cliente.IdRef, username = cliente.Username, User = r.Dati.Pubblico(cliente) };
         }
@@ -162,12 +166,14 @@ namespace DorberioServer
             dispositivo.Modello = r["devicemodel"];
             dispositivo.Versione = r["deviceversion"];
             dispositivo.Badge = r.Intero("pushbadge");
+            Console.WriteLine("[dispositivi] registrato " + brand + " " + dispositivo.Token + " (" + dispositivo.Nome + ", badge " + dispositivo.Badge + ")");
             return new ResponseRecPwd { result = true };
         }
 
         private static object SalvaUtenteDispositivo(Richiesta r)
         {
             Dispositivo(r, r["devicebrand"]).IdUtente = r.Intero("IdUtente");
+            Console.WriteLine("[dispositivi] " + r["devicebrand"] + " " + r["devicetoken"] + " dell'utente " + r.Intero("IdUtente"));
             return new ResponseRecPwd { result = true };
         }
 
@@ -177,6 +183,7 @@ namespace DorberioServer
             {
                 dispositivo.Badge = 0;
             }
+            Console.WriteLine("[dispositivi] badge azzerato: " + r["devicebrand"] + " " + r["devicetoken"]);
             return new ResponseRecPwd { result = true };
         }
 

@@ -85,11 +85,11 @@ namespace DorberioServer
         }
 
         /// <summary>
-        /// Username o email gia' di un cliente: la registrazione va rifiutata
+        /// Username o email gia' di un altro cliente: la registrazione o la modifica va rifiutata
         /// </summary>
-        public bool Registrato(string username, string email)
+        public bool Registrato(string username, string email, int idCliente = 0)
         {
-            return Clienti.Any(c => c.Username == username || (!string.IsNullOrEmpty(email) && c.Email == email));
+            return Clienti.Any(c => c.IdRef != idCliente && ((!string.IsNullOrEmpty(username) && c.Username == username) || (!string.IsNullOrEmpty(email) && c.Email == email)));
         }
 
         /// <summary>
@@ -155,6 +155,10 @@ namespace DorberioServer
         public bool Abbonato { get; set; }
         public bool AccettaPrenotazioni { get; set; }
         public bool Vende { get; set; }
+        /// <summary>
+        /// Visibile nella rete (prodotto network): con SyncNetwork il cliente chiede solo gli esercenti, e i loro prodotti, che lo sono
+        /// </summary>
+        public bool VisibileEsercente { get; set; }
         /// <summary>
         /// Orari di apertura settimanali per le prenotazioni
         /// </summary>

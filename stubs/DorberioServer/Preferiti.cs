@@ -83,7 +83,7 @@ namespace DorberioServer
                 return new ResponseRecPwd { result = false, message = "Riga d'ordine sconosciuta" };
             }
             var riga = vendita.Articoli.First(a => a.IdRef == r.Intero("IdVenditaProdotto"));
-            riga.FeedbackVoto = float.Parse(r["Voto"], CultureInfo.InvariantCulture);
+            riga.FeedbackVoto = float.Parse(r["Voto"].Replace(',', '.'), CultureInfo.InvariantCulture);
             riga.FeedbackCommento = r["Commento"];
             r.Dati.Recensioni.RemoveAll(x => x.IdVenditaProdotto == riga.IdRef);
             r.Dati.Recensioni.Add(new Recensione { IdVenditaProdotto = riga.IdRef, IdArticolo = riga.IdArticolo, IdCliente = vendita.IdCliente, Voto = riga.FeedbackVoto, Commento = riga.FeedbackCommento, Data = DateTime.Now });

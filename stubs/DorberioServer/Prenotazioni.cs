@@ -91,6 +91,11 @@ namespace DorberioServer
             {
                 return new ResponseOrdine { Result = false, Error = "Prodotto non prenotabile" + (nonPrenotabile.Articolo != null ? ": " + nonPrenotabile.Articolo.Nome : "") };
             }
+            var testate = (ordine.Prenotazioni ?? new List<PrenotazioneWeb>()).Concat(ordine.Prenotazione == null ? new PrenotazioneWeb[0] : new[] { ordine.Prenotazione });
+            if (testate.Any(p => p.DataPrenotazione != null && !Liberi(r, p.IdEsercente ?? righe.Select(x => x.Articolo.IdEsercente).FirstOrDefault()).Contains(p.DataPrenotazione.Value)))
+            {
+                return new ResponseOrdine { Result = false, Error = "Data di prenotazione non disponibile" };
+            }
             var nuove = new List<PrenotazioneServer>();
             if (ordine.Prenotazione != null)
             {
@@ -120,17 +125,25 @@ namespace DorberioServer
             return new MobileUserResult { result = true, id = prenotazione.IdRef, message = prenotazione.Stato };
         }
 
+        /// <summary>
+        /// Gli slot liberi dei prossimi 7 giorni: un orario dell'esercente, non passato e non gia' prenotato
+        /// </summary>
+        private static List<DateTime> Liberi(Richiesta r, int? idEsercente)
+        {
+            var esercente = r.Dati.Esercenti.FirstOrDefault(e => e.IdRef == idEsercente);
+            var occupati = r.Dati.Prenotazioni.Where(p => p.IdEsercente == idEsercente && !p.Annullata).Select(p => p.DataPrenotazione).ToList();
+            return Enumerable.Range(0, 7).Select(d => DateTime.Today.AddDays(d)).SelectMany(giorno => (esercente == null ? new List<Orario>() : esercente.Orari)
+                .Where(o => o.ValeIl(giorno)).Select(o => o.Alle(giorno, o.Inizio))).Where(ora => ora > DateTime.Now && !occupati.Contains(ora)).OrderBy(ora => ora).ToList();
+        }
+
         private static object Disponibilita(Richiesta r)
         {
-            var esercente = r.Dati.Esercenti.FirstOrDefault(e => e.IdRef == r.Intero("IdEsercente"));
-            var occupati = r.Dati.Prenotazioni.Where(p => p.IdEsercente == r.Intero("IdEsercente") && !p.Annullata).Select(p => p.DataPrenotazione).ToList();
-            return Enumerable.Range(0, 7).Select(d => DateTime.Today.AddDays(d)).Select(giorno => new PrenotazioneDisponibilita
+            return Liberi(r, r.Intero("IdEsercente")).GroupBy(ora => ora.Date).Select(giorno => new PrenotazioneDisponibilita
             {
-                GiornoSettimana = GIORNI[(int)giorno.DayOfWeek],
-                Nome = giorno.ToString("dd/MM/yyyy"),
-                Slot = (esercente == null ? new List<Orario>() : esercente.Orari).Where(o => o.ValeIl(giorno)).Select(o => o.Alle(giorno, o.Inizio))
-                    .Where(ora => ora > DateTime.Now && !occupati.Contains(ora)).OrderBy(ora => ora).Select(ora => new SlotPrenotazioneDisponibilita { DataOra = ora }).ToList()
-            }).Where(g => g.Slot.Count > 0).ToList();
+                GiornoSettimana = GIORNI[(int)giorno.Key.DayOfWeek],
+                Nome = giorno.Key.ToString("dd/MM/yyyy"),
+                Slot = giorno.Select(ora => new SlotPrenotazioneDisponibilita { DataOra = ora }).ToList()
+            }).ToList();
         }
 
         private static object Locations(Richiesta r)
@@ -178,7 +191,7 @@ namespace DorberioServer
             var data = r.Data("Data");
             var location = r.Dati.Locations.FirstOrDefault(l => l.id == r.Intero("IdLocation"));
             var orario = location == null ? null : location.Turni.FirstOrDefault(o => o.ValeIl(data) && o.Alle(data, o.Inizio) == data);
-            if (orario == null)
+            if (orario == null || data <= DateTime.Now)
             {
                 return new MobileUserResult { result = false, error = "Nessun turno a quest'ora" };
             }

@@ -98,12 +98,12 @@ namespace DorberioServer
         }
 
         /// <summary>
-        /// Distanza in km dalla posizione scritta nell'ordine per distanza (3-ASC-lat,lng)
+        /// Distanza in km dalla posizione scritta nell'ordine per distanza (3-ASC-lat,lng); senza posizione, nessuna
         /// </summary>
         public double? Distanza(decimal? lat, decimal? lng)
         {
             var parti = this["Order"].Split('-', 3);
-            if (parti[0] != "3" || parti.Length < 3 || lat == null || lng == null)
+            if (parti[0] != "3" || parti.Length < 3 || parti[2] == "" || lat == null || lng == null)
             {
                 return null;
             }

@@ -31,7 +31,7 @@ namespace DorberioServer
         {
             { Costanti.CLIENTE, new Tabella { Righe = r => r.Dati.Clienti.Select(r.Dati.Pubblico), Lista = d => d.Clienti } },
             { "esercente", new Tabella { Righe = r => r.Esercenti, Lista = d => d.Esercenti } },
-            { "articolo", new Tabella { Righe = r => r.Articoli, Lista = d => d.Articoli } },
+            { "articolo", new Tabella { Righe = r => r.Articoli.Select(a => ConVisibileEsercente(r, a)), Lista = d => d.Articoli } },
             { "articolocategoria", new Tabella { Righe = r => r.Categorie, Lista = d => d.ArticoloCategorie } },
             { "contenutoweb", new Tabella { Righe = r => r.Dati.ContenutiWeb, Lista = d => d.ContenutiWeb } },
             { "contenutowebcategoria", new Tabella { Righe = r => r.Dati.ContenutoWebCategorie, Lista = d => d.ContenutoWebCategorie } },
@@ -95,7 +95,11 @@ namespace DorberioServer
             {
                 return new { IdRef = idRef, ErrorType = 1, UserMessage = "Tabella in sola lettura" };
             }
-            if (modello == Costanti.CLIENTE && idRef == 0 && dati.Registrato((string)campi["Username"], (string)campi["Email"]))
+            if (modello == Costanti.CLIENTE && idRef == 0 && (string.IsNullOrWhiteSpace((string)campi["Email"]) || string.IsNullOrWhiteSpace((string)campi["Password"])))
+            {
+                return new { IdRef = idRef, ErrorType = 1, UserMessage = "Email e password sono obbligatorie" };
+            }
+            if (modello == Costanti.CLIENTE && dati.Registrato((string)campi["Username"], (string)campi["Email"], idRef))
             {
                 return new { IdRef = idRef, ErrorType = 1, UserMessage = "Username o email già registrati" };
             }
@@ -112,6 +116,16 @@ namespace DorberioServer
             }
             Dati.Modifica(riga, campi);
             return new { riga.IdRef, ErrorType = 0 };
+        }
+
+        /// <summary>
+        /// Un prodotto e' visibile nella rete quando lo e' il suo esercente
+        /// </summary>
+        private static JObject ConVisibileEsercente(Richiesta r, Articolo articolo)
+        {
+            var riga = JObject.FromObject(articolo, SERIALIZZATORE);
+            riga["VisibileEsercente"] = r.Dati.Esercenti.Any(e => e.IdRef == articolo.IdEsercente && e.VisibileEsercente);
+            return riga;
         }
 
         private static JToken Campo(JObject riga, string nome)

@@ -53,12 +53,16 @@ namespace QuaveVan.Tests
             var esercenti = (List<Esercente>)await DorberioService.Execute(Costanti.GET_BY_FILTER_TASK, "esercente", typeof(Esercente), new List<Filter>());
             Assert.Equal(new[] { 1, 2 }, esercenti.Select(e => e.IdRef));
 
-            var visibili = new List<Filter> { Filter.InAnd("VisibileEsercente", Comparatore.EQUAL, "1"), Filter.InAnd("IdEsercente", Comparatore.EQUAL, "2") };
-            Assert.Equal(9, (await Articoli(visibili)).Count);
+            Assert.Equal(new[] { 4, 5, 7 }, await Articoli(new List<Filter> { Filter.InAnd("VisibileEsercente", Comparatore.EQUAL, "1"), Filter.InAnd("IdEsercente", Comparatore.EQUAL, "2") }));
+            var visibili = new List<Filter> { Filter.InAnd("VisibileEsercente", Comparatore.EQUAL, "1") };
+            esercenti = (List<Esercente>)await DorberioService.Execute(Costanti.GET_BY_FILTER_TASK, "esercente", typeof(Esercente), new List<Filter>(visibili));
+            Assert.Equal(new[] { 1, 2 }, esercenti.Select(e => e.IdRef));
             Config.SyncNetwork = true;
             try
             {
-                Assert.Empty(await Articoli(visibili));
+                Assert.Equal(new[] { 1, 2, 3, 6, 8, 9 }, await Articoli(visibili));
+                esercenti = (List<Esercente>)await DorberioService.Execute(Costanti.GET_BY_FILTER_TASK, "esercente", typeof(Esercente), new List<Filter>(visibili));
+                Assert.Equal(new[] { 1 }, esercenti.Select(e => e.IdRef));
             }
             finally
             {

@@ -344,7 +344,7 @@ namespace QuaveVan
                         //se l'utente non sta usando il prodotto network non può chiedere dati specifici di network
                         if (!ConfigurazioneBase<ConfigCliente, ConfigClienteData>.Instance.GetData().SyncNetwork && f.FieldName != null && f.FieldName.Equals("VisibileEsercente"))
                         {
-                             break;
+                             continue;
                         }
                         fil.Add(f);
                     }

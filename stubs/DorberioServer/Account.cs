@@ -74,15 +74,12 @@ namespace DorberioServer
 
         private static object Registrazione(Richiesta r)
         {
-            var utente = r.Json<Cliente>("Utente");
-            if (utente == null || string.IsNullOrWhiteSpace(utente.Email) || string.IsNullOrWhiteSpace(utente.Password))
-            {
-                return new MobileUserResult { result = false, error = "Email e password sono obbligatorie" };
-            }
+            var utente = r.Json<Cliente>("Utente") ?? new Cliente();
             string username = !string.IsNullOrWhiteSpace(utente.Username) ? utente.Username : utente.Email;
-            if (r.Dati.Registrato(username, utente.Email))
+            string rifiuto = r.Dati.Rifiuto(username, utente.Email, utente.Password);
+            if (rifiuto != null)
             {
-                return new MobileUserResult { result = false, error = "Username o email già registrati" };
+                return new MobileUserResult { result = false, error = rifiuto };
             }
             utente.IdRef = Dati.NuovoId(r.Dati.Clienti, c => c.IdRef);
             utente.Username = username;
@@ -99,9 +96,10 @@ namespace DorberioServer
             {
                 return new MobileUserResult { result = false, error = "Utente sconosciuto" };
             }
-            if (r.Dati.Registrato((string)campi["Username"], (string)campi["Email"], cliente.IdRef))
+            string rifiuto = r.Dati.Rifiuto((string)campi["Username"], (string)campi["Email"], null, cliente.IdRef);
+            if (rifiuto != null)
             {
-                return new MobileUserResult { result = false, error = "Username o email già registrati" };
+                return new MobileUserResult { result = false, error = rifiuto };
             }
             Dati.Modifica(cliente, campi);
             return new MobileUserResult { result = true, userId = cliente.IdRef, username = cliente.Username, User = r.Dati.Pubblico(cliente) };

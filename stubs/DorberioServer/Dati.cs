@@ -85,11 +85,17 @@ namespace DorberioServer
         }
 
         /// <summary>
-        /// Username o email gia' di un altro cliente: la registrazione o la modifica va rifiutata
+        /// Perche' un cliente nuovo (idCliente 0) o la modifica di un cliente va rifiutata, null se no:
+        /// un nuovo cliente senza email e password, o username o email gia' di un altro cliente
         /// </summary>
-        public bool Registrato(string username, string email, int idCliente = 0)
+        public string Rifiuto(string username, string email, string password, int idCliente = 0)
         {
-            return Clienti.Any(c => c.IdRef != idCliente && ((!string.IsNullOrEmpty(username) && c.Username == username) || (!string.IsNullOrEmpty(email) && c.Email == email)));
+            if (idCliente == 0 && (string.IsNullOrWhiteSpace(email) || string.IsNullOrWhiteSpace(password)))
+            {
+                return "Email e password sono obbligatorie";
+            }
+            return Clienti.Any(c => c.IdRef != idCliente && ((!string.IsNullOrEmpty(username) && c.Username == username) || (!string.IsNullOrEmpty(email) && c.Email == email)))
+                ? "Username o email già registrati" : null;
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace DorberioServer
             string modello = punto < 0 ? r.Task : r.Task.Substring(0, punto);
             string task = punto < 0 ? "" : r.Task.Substring(punto);
             Tabella tabella;
-            var righe = TABELLE.TryGetValue(modello, out tabella) ? tabella.Righe(r).Select(x => JObject.FromObject(x, SERIALIZZATORE)).ToList() : new List<JObject>();
+            var righe = TABELLE.TryGetValue(modello, out tabella) ? tabella.Righe(r).Select(x => x as JObject ?? JObject.FromObject(x, SERIALIZZATORE)).ToList() : new List<JObject>();
 
             if (task == Costanti.LOGIN)
             {
@@ -95,13 +95,10 @@ namespace DorberioServer
             {
                 return new { IdRef = idRef, ErrorType = 1, UserMessage = "Tabella in sola lettura" };
             }
-            if (modello == Costanti.CLIENTE && idRef == 0 && (string.IsNullOrWhiteSpace((string)campi["Email"]) || string.IsNullOrWhiteSpace((string)campi["Password"])))
+            string rifiuto = modello == Costanti.CLIENTE ? dati.Rifiuto((string)campi["Username"], (string)campi["Email"], (string)campi["Password"], idRef) : null;
+            if (rifiuto != null)
             {
-                return new { IdRef = idRef, ErrorType = 1, UserMessage = "Email e password sono obbligatorie" };
-            }
-            if (modello == Costanti.CLIENTE && dati.Registrato((string)campi["Username"], (string)campi["Email"], idRef))
-            {
-                return new { IdRef = idRef, ErrorType = 1, UserMessage = "Username o email già registrati" };
+                return new { IdRef = idRef, ErrorType = 1, UserMessage = rifiuto };
             }
             var riga = lista.Cast<Base>().FirstOrDefault(x => idRef != 0 && x.IdRef == idRef);
             if (riga == null && idRef != 0)

@@ -33,7 +33,7 @@ namespace QuaveVan
 		public Acquisto(Acquisto item):base()
 		{
 			Num = item.Num;
-			Incaricati = item.Incaricati;
+			Incaricati = new List<Incaricato>(item.Incaricati);
 
 			NomeNegozio = item.NomeNegozio;
 			CategoriaNome = item.CategoriaNome;

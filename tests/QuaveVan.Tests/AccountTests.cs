@@ -80,6 +80,9 @@ namespace QuaveVan.Tests
             var aggiornato = await DorberioService.UpdateUtente(utente);
 
             Assert.Equal("Rossini", aggiornato.Cognome);
+            var copia = Cliente.JsonToCliente(Cliente.ClienteToJson(aggiornato));
+            Assert.Equal("Rossini", copia.Cognome);
+            Assert.Null(copia.WebAttivo);
             Assert.Equal("segreta1", Dati.Cliente(1).Password);
 
             utente.Password = "nuova-pw";

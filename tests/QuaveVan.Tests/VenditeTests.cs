@@ -27,6 +27,8 @@ namespace QuaveVan.Tests
             await Accedi();
             Variabili.acquisti = new List<Acquisto> { await NelCarrello(1, 2), await NelCarrello(4, 1) };
             Assert.Equal("32,00 €", Variabili.GetTotalePrezzoAcquisti(AcquistoData.Instance.GetData()));
+            new Acquisto(Variabili.acquisti[0]).Incaricati.Add(new Incaricato { Nome = "Luca" });
+            Assert.Empty(Variabili.acquisti[0].Incaricati);
 
             var conto = await DorberioService.InitVenditaWeb(1, Variabili.acquisti);
             Assert.Equal(25m, conto.Totale);

@@ -14,6 +14,11 @@ namespace QuaveVan
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
+            if (reader.Value == null)
+            {
+                return Nullable.GetUnderlyingType(objectType) != null ? null : (object)false;
+            }
+
             string val = reader.Value.ToString().ToLower().Trim();
 
             switch (val)

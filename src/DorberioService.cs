@@ -904,7 +904,7 @@ namespace QuaveVan
                     new KeyValuePair<string, string>("Page", page.ToString()),
                     new KeyValuePair<string, string>("Count", Costanti.PAGE_SIZE.ToString()),
                     new KeyValuePair<string, string>("InOfferta", inOfferta.ToString()),
-                    new KeyValuePair<string, string>("Prenotabile", prenotabile ? 1.ToString() : 0.ToString()),
+                    new KeyValuePair<string, string>("Prenotabile", prenotabile ? "1" : "0"),
                     new KeyValuePair<string, string>("IdCliente",(ClienteDAO.User != null) ? ClienteDAO.User.IdRef.ToString() : ""),
                     new KeyValuePair<string, string>("IdEsercenteCategoria",(idEsercenteCategoria > 0) ? idEsercenteCategoria.ToString() : "")};
             return await ExecutePostAsync<List<Articolo>>(string.Format(Costanti.BASE_URL, Costanti.GET_ARTICOLI_MOBILE_TASK), keyValue);

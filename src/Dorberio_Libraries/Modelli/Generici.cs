@@ -9,7 +9,7 @@ namespace QuaveVan
     {
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            writer.WriteValue(((bool)value) ? true : false);
+            writer.WriteValue((bool)value);
         }
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
@@ -295,9 +295,9 @@ namespace QuaveVan
 
         public override bool Equals(object obj)
         {
-            if (obj is Filter)
+            if (obj is Filter filtro)
             {
-                return ((Filter)obj).FieldName == this.FieldName && ((Filter)obj).Value == this.Value && ((Filter)obj).Operator == this.Operator;
+                return filtro.FieldName == this.FieldName && filtro.Value == this.Value && filtro.Operator == this.Operator;
             }
             else
             {

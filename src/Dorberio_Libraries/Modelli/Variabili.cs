@@ -110,7 +110,7 @@ namespace QuaveVan
                         }
                     }
                 }
-                return Convert.ToDecimal(totaleP.Value);
+                return totaleP.Value;
             }
             catch (Exception)
             {

@@ -141,11 +141,6 @@ namespace QuaveVan
                         response = await client.GetAsync(url);
                     }
 
-                    if (!response.IsSuccessStatusCode)
-                    {
-                        var str = response.StatusCode;
-                    }
-
                     string responseString = await response.Content.ReadAsStringAsync();
 
                     if (string.IsNullOrWhiteSpace(responseString))

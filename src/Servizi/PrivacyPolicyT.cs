@@ -10,12 +10,7 @@ namespace QuaveVan
             using (var sr = new StreamReader(typeof(PrivacyPolicy).GetTypeInfo().Assembly.GetManifestResourceStream("PrivacyPolicy.txt")))
             {
                 var config = ConfigurazioneBase<ConfigCliente, ConfigClienteData>.Instance.GetData();
-                string appName = config.AppName;
-                string email = config.Email;
-                string ragioneSociale = config.RagioneSociale;
-                string indirizzo = config.Indirizzo;
-                string telefono = config.Telefono;
-                return string.Format(sr.ReadToEnd(), appName, email, ragioneSociale, indirizzo, telefono);
+                return string.Format(sr.ReadToEnd(), config.AppName, config.Email, config.RagioneSociale, config.Indirizzo, config.Telefono);
             }
         }
     }

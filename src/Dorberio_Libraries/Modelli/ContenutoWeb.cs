@@ -4,9 +4,6 @@ namespace QuaveVan
 {
     public class ContenutoWeb : Base
     {
-        private string _testoCompleto;
-        private string _miniatura;
-
         public string Titolo { get; set; }
 
         public DateTime DataContenuto { get; set; }

@@ -6,7 +6,6 @@ namespace QuaveVan
 {
     public class Esercente : Base
     {
-        private string _immagine;
         private decimal? _lat;
         private decimal? _lng;
         private double? _distanza;

@@ -85,7 +85,6 @@ namespace QuaveVan
             decimal? totaleP = 0;
             try
             {
-                totaleP = 0;
                 foreach (Prenotazione e in prenotazioni)
                 {
                     totaleP += e.PrezzoOffertaIvato * e.Num;

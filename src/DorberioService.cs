@@ -1103,15 +1103,15 @@ namespace QuaveVan
         }
         public static async Task<List<Comune>> GetComuniPrenotazioni()
         {
-            KeyValuePair<string, string>[] keyValue1 = new[]{
+            KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("isPrenotazioni","1")};
-            return await ExecutePostAsync<List<Comune>>(string.Format(Costanti.BASE_URL, Costanti.GET_COMUNI_MOBILE_TASK), keyValue1);
+            return await ExecutePostAsync<List<Comune>>(string.Format(Costanti.BASE_URL, Costanti.GET_COMUNI_MOBILE_TASK), keyValue);
         }
         public static async Task<List<Comune>> GetComuniVendita()
         {
-            KeyValuePair<string, string>[] keyValue1 = new[]{
+            KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("isVendite","1")};
-            return await ExecutePostAsync<List<Comune>>(string.Format(Costanti.BASE_URL, Costanti.GET_COMUNI_MOBILE_TASK), keyValue1);
+            return await ExecutePostAsync<List<Comune>>(string.Format(Costanti.BASE_URL, Costanti.GET_COMUNI_MOBILE_TASK), keyValue);
         }
 
         public static async Task<List<Genere>> GetGeneri()
@@ -1272,13 +1272,13 @@ namespace QuaveVan
             return await ExecutePostAsync<List<LocationTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_LOCATION_TIPI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", null);
         }
 
-        private static async Task<Location> GetLocationBy(String s, bool isId)
+        private static async Task<Location> GetLocationBy(String idOCodice, bool isId)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_LOCATION_FROM_ID_OR_CODICE_MOBILE_TASK);
             url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             String kName = isId ? "IdLocation" : "CodiceLocation";
             KeyValuePair<string, string>[] keyValue = new[]{
-                    new KeyValuePair<string, string>(kName,s)};
+                    new KeyValuePair<string, string>(kName,idOCodice)};
             return await ExecutePostAsync<Location>(url, keyValue);
         }
 
@@ -1341,7 +1341,7 @@ namespace QuaveVan
                 IdUtente = (ClienteDAO.User != null) ? ClienteDAO.User.IdRef : 0
             };
 
-            string s = JsonConvert.SerializeObject(prenotazioneWebOrdine);
+            string jsonOrdine = JsonConvert.SerializeObject(prenotazioneWebOrdine);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.SET_TURNO_PLANNER_MOBILE_TASK);
             url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
@@ -1349,7 +1349,7 @@ namespace QuaveVan
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
                     new KeyValuePair<string, string>("Note",note),
-                    new KeyValuePair<string, string>("Ordine",s)
+                    new KeyValuePair<string, string>("Ordine",jsonOrdine)
             };
             return await ExecutePostAsync<MobileUserResult>(url, keyValue);
         }
@@ -1448,7 +1448,7 @@ namespace QuaveVan
                 IdUtente = (ClienteDAO.User != null) ? ClienteDAO.User.IdRef : 0
             };
 
-            string s = JsonConvert.SerializeObject(prenotazioneWebOrdine);
+            string jsonOrdine = JsonConvert.SerializeObject(prenotazioneWebOrdine);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.SET_CORSO_MOBILE_TASK);
             url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
@@ -1456,7 +1456,7 @@ namespace QuaveVan
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
                     new KeyValuePair<string, string>("Note",note),
-                    new KeyValuePair<string, string>("Ordine",s)
+                    new KeyValuePair<string, string>("Ordine",jsonOrdine)
             };
             return await ExecutePostAsync<MobileUserResult>(url, keyValue);
         }

@@ -197,20 +197,20 @@ namespace QuaveVan
         {
             try
             {
-                string j = "";
+                string codice = "";
                 for (int i = 0; i < 6 - id.ToString().Length; i++)
                 {
-                    j += "0";
+                    codice += "0";
                 }
-                j += id.ToString();
+                codice += id.ToString();
 
                 for (int i = 0; i < 6 - User.IdRef.ToString().Length; i++)
                 {
-                    j += "0";
+                    codice += "0";
                 }
-                j += User.IdRef.ToString();
+                codice += User.IdRef.ToString();
 
-                return j;
+                return codice;
             }
             catch (Exception)
             {
@@ -222,20 +222,20 @@ namespace QuaveVan
         {
             try
             {
-                string j = tipo.ToString();
+                string codice = tipo.ToString();
                 for (int i = 0; i < 6 - id.ToString().Length; i++)
                 {
-                    j += "0";
+                    codice += "0";
                 }
-                j += id.ToString();
+                codice += id.ToString();
 
                 for (int i = 0; i < 6 - User.IdRef.ToString().Length; i++)
                 {
-                    j += "0";
+                    codice += "0";
                 }
-                j += User.IdRef.ToString();
+                codice += User.IdRef.ToString();
 
-                return j;
+                return codice;
             }
             catch (Exception)
             {

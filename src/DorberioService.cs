@@ -933,7 +933,7 @@ namespace QuaveVan
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdUtente",ClienteDAO.User.IdRef.ToString()),
                     new KeyValuePair<string, string>("Stato",stato.ToString())};
-            return await ExecutePostAsync<List<PrenotazioneWeb>>(string.Format(Costanti.BASE_URL, Costanti.GET_PRENOTAZIONI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", keyValue);
+            return await ExecutePostAsync<List<PrenotazioneWeb>>(string.Format(Costanti.BASE_URL, Costanti.GET_PRENOTAZIONI_MOBILE_TASK), keyValue);
         }
 
         public static async Task<List<PrenotazioneWeb>> GetPrenotazioniInAttesa()
@@ -962,7 +962,7 @@ namespace QuaveVan
                     new KeyValuePair<string, string>("FiltroData",(!String.IsNullOrEmpty(filtrodata)) ? filtrodata : ""),
                     new KeyValuePair<string, string>("Count",Costanti.PAGE_SIZE.ToString()),
                     new KeyValuePair<string, string>("IdEsercente",(idEsercente > 0) ? idEsercente.ToString() : "")};
-            return await ExecutePostAsync<List<Promozione>>(string.Format(Costanti.BASE_URL, Costanti.GET_PROMOZIONI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", keyValue);
+            return await ExecutePostAsync<List<Promozione>>(string.Format(Costanti.BASE_URL, Costanti.GET_PROMOZIONI_MOBILE_TASK), keyValue);
         }
 
         public static async Task<List<Promozione>> GetPromozioniDisponibili(int page, String order, String search, String filtrodata, int idEsercente = 0)
@@ -981,7 +981,7 @@ namespace QuaveVan
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdPrenotazione",idPrenotazione.ToString()),
                     new KeyValuePair<string, string>("IdUtente",ClienteDAO.User.IdRef.ToString())};
-            return await ExecutePostAsync<PrenotazioneWeb>(string.Format(Costanti.BASE_URL, Costanti.GET_PRENOTAZIONE_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", keyValue);
+            return await ExecutePostAsync<PrenotazioneWeb>(string.Format(Costanti.BASE_URL, Costanti.GET_PRENOTAZIONE_MOBILE_TASK), keyValue);
         }
 
         public static async Task<Promozione> GetPromozione(int idPromozione, Boolean utilizzate, String filtrodata, int idEsercente = 0)
@@ -992,7 +992,7 @@ namespace QuaveVan
                     new KeyValuePair<string, string>("Utilizzate",utilizzate ? "1" : "0"),
                     new KeyValuePair<string, string>("FiltroData",(!String.IsNullOrEmpty(filtrodata)) ? filtrodata : ""),
                     new KeyValuePair<string, string>("IdEsercente",(idEsercente > 0) ? idEsercente.ToString() : "")};
-            return await ExecutePostAsync<Promozione>(string.Format(Costanti.BASE_URL, Costanti.GET_PROMOZIONE_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", keyValue);
+            return await ExecutePostAsync<Promozione>(string.Format(Costanti.BASE_URL, Costanti.GET_PROMOZIONE_MOBILE_TASK), keyValue);
         }
 
         public static async Task<List<VenditaWeb>> GetVendite()
@@ -1094,7 +1094,7 @@ namespace QuaveVan
 
         public static async Task<List<Nazione>> GetNazioni()
         {
-            return await ExecutePostAsync<List<Nazione>>(string.Format(Costanti.BASE_URL, Costanti.GET_NAZIONI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", null);
+            return await ExecutePostAsync<List<Nazione>>(string.Format(Costanti.BASE_URL, Costanti.GET_NAZIONI_MOBILE_TASK), null);
         }
 
         public static async Task<List<Comune>> GetComuni()
@@ -1116,7 +1116,7 @@ namespace QuaveVan
 
         public static async Task<List<Genere>> GetGeneri()
         {
-            return await ExecutePostAsync<List<Genere>>(string.Format(Costanti.BASE_URL, Costanti.GET_GENERI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", null);
+            return await ExecutePostAsync<List<Genere>>(string.Format(Costanti.BASE_URL, Costanti.GET_GENERI_MOBILE_TASK), null);
         }
 
         public static async Task<Response> SetRecapito(Recapito recapito)
@@ -1151,7 +1151,7 @@ namespace QuaveVan
 
         public static async Task<List<RecapitoTipo>> GetRecapitoTipi()
         {
-            return await ExecutePostAsync<List<RecapitoTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_RECAPITI_TIPO_GENERI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", null);
+            return await ExecutePostAsync<List<RecapitoTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_RECAPITI_TIPO_GENERI_MOBILE_TASK), null);
         }
 
         public static async Task<List<PrenotazioneDisponibilita>> GetPrenotazioneDisponibilita(int idEsercente)
@@ -1248,7 +1248,6 @@ namespace QuaveVan
         public static async Task<MobileUserResult> RichiediAnnullamentoPrenotazione(int idPrenotazione)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.RICHIESTA_ANNULLAMENTO_PRENOTAZIONE_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdPrenotazione",idPrenotazione.ToString())};
             return await ExecutePostAsync<MobileUserResult>(url, keyValue);
@@ -1269,13 +1268,12 @@ namespace QuaveVan
 
         public static async Task<List<LocationTipo>> GetLocationTipi()
         {
-            return await ExecutePostAsync<List<LocationTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_LOCATION_TIPI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", null);
+            return await ExecutePostAsync<List<LocationTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_LOCATION_TIPI_MOBILE_TASK), null);
         }
 
         private static async Task<Location> GetLocationBy(String idOCodice, bool isId)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_LOCATION_FROM_ID_OR_CODICE_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             String kName = isId ? "IdLocation" : "CodiceLocation";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>(kName,idOCodice)};
@@ -1295,7 +1293,6 @@ namespace QuaveVan
         public static async Task<TurniPlanner> GetTurniDisponibili(int idLocation, DateTime data)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_TURNI_DISPONIBILI_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1316,7 +1313,6 @@ namespace QuaveVan
             if (strIds.Length > 1) strIds = strIds.Remove(strIds.Length - 1);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_TURNI_DISPONIBILI_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocations",strIds),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1344,7 +1340,6 @@ namespace QuaveVan
             string jsonOrdine = JsonConvert.SerializeObject(prenotazioneWebOrdine);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.SET_TURNO_PLANNER_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1359,7 +1354,6 @@ namespace QuaveVan
             string IdUtente = "";
             if (ClienteDAO.User != null) IdUtente = ClienteDAO.User.IdRef.ToString();
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_LOCATIONS_BY_TIPO_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocationTipo",idTipo.ToString()),
                     new KeyValuePair<string, string>("IdUtente",IdUtente)};
@@ -1417,7 +1411,7 @@ namespace QuaveVan
             if (ClienteDAO.User != null) IdUtente = ClienteDAO.User.IdRef.ToString();
             KeyValuePair<string, string>[] keyValue = new[]{
                 new KeyValuePair<string, string>("IdUtente",IdUtente)};
-            return await ExecutePostAsync<List<LocationTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_CORSI_TIPI_MOBILE_TASK) + "&XDEBUG_SESSION_START=netbeans-xdebug", keyValue);
+            return await ExecutePostAsync<List<LocationTipo>>(string.Format(Costanti.BASE_URL, Costanti.GET_CORSI_TIPI_MOBILE_TASK), keyValue);
         }
 
         public static async Task<List<Location>> GetCorsiByTipo(int idTipo)
@@ -1425,7 +1419,6 @@ namespace QuaveVan
             string IdUtente = "";
             if (ClienteDAO.User != null) IdUtente = ClienteDAO.User.IdRef.ToString();
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_CORSI_BY_TIPO_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocationTipo",idTipo.ToString()),
                     new KeyValuePair<string, string>("IdUtente",IdUtente)};
@@ -1451,7 +1444,6 @@ namespace QuaveVan
             string jsonOrdine = JsonConvert.SerializeObject(prenotazioneWebOrdine);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.SET_CORSO_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1464,7 +1456,6 @@ namespace QuaveVan
         public static async Task<TurniPlanner> GetCorsiDisponibili(int idLocation, DateTime data)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_CORSI_DISPONIBILI_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocation",idLocation.ToString()),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1485,7 +1476,6 @@ namespace QuaveVan
             if (strIds.Length > 1) strIds = strIds.Remove(strIds.Length - 1);
 
             string url = string.Format(Costanti.BASE_URL, Costanti.GET_CORSI_DISPONIBILI_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("IdLocations",strIds),
                     new KeyValuePair<string, string>("Data",data.ToString("u").Replace("Z","")),
@@ -1497,7 +1487,6 @@ namespace QuaveVan
         public static void SendInfoMail(String oggetto, String senderEmail, string messaggio, bool alMittente, String destinatarioEsercente = null)
         {
             String url = string.Format(Costanti.BASE_URL, Costanti.SEND_INFO_MAIL_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("Oggetto",oggetto),
                     new KeyValuePair<string, string>("Email",senderEmail),
@@ -1510,7 +1499,6 @@ namespace QuaveVan
         public static async Task<Boolean> SendPrenotazioneMail(bool alMittente, PrenotazioneEmail prenotazione)
         {
             string url = string.Format(Costanti.BASE_URL, Costanti.SEND_PRENOTAZIONE_INFO_MAIL_MOBILE_TASK);
-            url = url + "&XDEBUG_SESSION_START=netbeans-xdebug";
             KeyValuePair<string, string>[] keyValue = new[]{
                     new KeyValuePair<string, string>("Oggetto", !String.IsNullOrWhiteSpace(prenotazione.Oggetto) ? prenotazione.Oggetto : ""),
                     new KeyValuePair<string, string>("Email", !String.IsNullOrWhiteSpace(prenotazione.Email) ? prenotazione.Email : ""),

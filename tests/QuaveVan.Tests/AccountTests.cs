@@ -83,6 +83,7 @@ namespace QuaveVan.Tests
             var copia = Cliente.JsonToCliente(Cliente.ClienteToJson(aggiornato));
             Assert.Equal("Rossini", copia.Cognome);
             Assert.Null(copia.WebAttivo);
+            Assert.Null(Cliente.JsonToCliente("{\"Nome\": \"Mario\", \"Cognome\": "));
             Assert.Equal("segreta1", Dati.Cliente(1).Password);
 
             utente.Password = "nuova-pw";

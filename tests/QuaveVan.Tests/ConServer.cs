@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -18,9 +19,15 @@ namespace QuaveVan.Tests
         private readonly WebApplication app;
         private readonly string baseUrl = Config.BaseUrl;
 
+        /// <summary>
+        /// La query di ogni richiesta arrivata al backend
+        /// </summary>
+        protected readonly List<string> Query = new List<string>();
+
         protected ConServer()
         {
             app = Programma.Crea(new[] { "--urls", "http://127.0.0.1:0" }, Dati);
+            app.Use(async (contesto, prossimo) => { lock (Query) { Query.Add(contesto.Request.QueryString.Value); } await prossimo(); });
             app.StartAsync().GetAwaiter().GetResult();
             Config.BaseUrl = app.Urls.First() + "/index.php";
             ClienteDAO.User = null;

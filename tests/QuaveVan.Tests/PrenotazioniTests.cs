@@ -53,6 +53,7 @@ namespace QuaveVan.Tests
             Assert.Equal(new[] { esito.IdOrdine }, (await DorberioService.GetPrenotazioniInAttesa()).Select(p => p.IdRef));
             Assert.Equal(new[] { 1 }, (await DorberioService.GetPrenotazioniConfermate()).Select(p => p.IdRef));
             Assert.Equal(new[] { 2 }, (await DorberioService.GetPrenotazioniAnnullate()).Select(p => p.IdRef));
+            Assert.DoesNotContain(Query, q => q.Contains("XDEBUG"));
 
             Assert.True((await DorberioService.RichiediAnnullamentoPrenotazione(esito.IdOrdine)).result);
             Assert.Equal(Costanti.PRENOTAZIONE_WEB_STATO_ATTESA_ANNULLAMENTO, (await DorberioService.GetPrenotazione(esito.IdOrdine)).Stato);

@@ -107,6 +107,7 @@ namespace QuaveVan.Tests
             Assert.Equal(35m, saldo.SaldoWallet);
             Assert.Equal(5m, saldo.SaldoCashback.Single(c => c.IdEsercente == 1).CashBack);
             Assert.Equal(20m, (await DorberioService.GetTransazioniMonetaComplementare(0))[0].ImportoTotale);
+            Assert.Null(OperazioneAcquisto.JsonToOperazioneAcquisto("{\"ImportoTotale\": 20, \"Data\": "));
 
             Assert.False((await DorberioService.GeneraTransazioneOnline(1, 2, 20, 11, 0, 9, 0)).result);
             Assert.False((await DorberioService.GeneraTransazioneOnline(1, 2, 60, 0, 0, 0, 60)).result);

@@ -232,7 +232,7 @@ namespace QuaveVan
             }
             catch (Exception)
             {
-                return new Cliente();
+                return null;
             }
         }
     }

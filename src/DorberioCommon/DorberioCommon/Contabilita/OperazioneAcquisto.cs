@@ -37,7 +37,7 @@ namespace QuaveVan
             }
             catch (Exception)
             {
-                return (new OperazioneAcquisto());
+                return null;
             }
         }
     }
